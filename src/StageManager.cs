@@ -557,13 +557,14 @@ public class StageManager : MonoBehaviour
 
         CheckHighScore();
 
-        // The first tap only starts the game; since FirstTouch is then cleared after the check
-        // below, flipping begins on the next tap.
+        // The first tap only starts the game and ends this frame, so flipping begins on the
+        // next tap.
         if (!GameManager.StartGame && Input.GetMouseButtonDown(0) && FirstTouch)
         {
             GameManager.StartGame = true;
             FirstTouch = false;
             UIManager.Inst.SetBeforeFirstTouch(false);
+            return;
         }
 
         if (FirstTouch)

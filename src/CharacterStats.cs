@@ -1,0 +1,9 @@
+public enum CharacterStats
+{
+    NORMAL,
+    SPAWNING,
+    RESET_POSITION,
+    LEVELUP_SPAWN,
+    LEVELUP_DESPAWN,
+    RESPAWN
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class SettingManager : MonoBehaviour
+{
+    public static SettingManager Instance;
+
+    public GameObject PausePanel;
+    public bool PausePanelIsOn;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    // The pause button passes true, the pause panel's resume button false.
+    public void SetPausePanel(bool tru)
+    {
+        PausePanelIsOn = tru;
+        PausePanel.SetActive(tru);
+        Time.timeScale = tru ? 0 : 1;
+    }
+}
