@@ -96,7 +96,7 @@ public class JobTests : GameTest
     {
         GameOver();
         var output = Output.ToString();
-        Assert.True(output.IndexOf("Left3Sec") < output.IndexOf("EndRing"));
+        Assert.Matches(@"Left3Sec[\s\S]*EndRing", output);
         Assert.Contains("report: score 0 to leaderboard_best", output);
         Assert.False(GameManager.StartGame);
         Host.Run(3);
