@@ -103,10 +103,10 @@ public class MainCharacter : MonoBehaviour
 
     void Update(){
         if (!startRandomMove) {
-            // While random motion is off, the body eases back to centre, but DoRandomMove still
-            // runs after it each frame.
+            // While random motion is off, the body eases back to centre.
             Body.localPosition = Vector2.Lerp(Body.localPosition, Vector2.zero, Time.deltaTime * 11.0f);
         }
-        DoRandomMove();
+        else
+            DoRandomMove();
     }
 }

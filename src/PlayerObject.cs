@@ -125,6 +125,7 @@ public class PlayerObject : MonoBehaviour
         bool isVisible = this.isVisible();
         if (!isVisible) {
             GameManager.SetDespawn(myTransform);
+            return;
         }
         SoundManager.Instance.OnCharacterSpin();
         myStats = CharacterStats.RESET_POSITION;

@@ -364,9 +364,11 @@ public class StageManager : MonoBehaviour
         CurrentSpawnedCharacterList.Sort(SortByXPos);
 
         // Merges cascade upward: a level's triples go into countBoxs of the next level before that
-        // level is visited, so a new upgrade can itself complete a triple. Example: 9 of level 0
-        // and 2 of level 1 give 3 level-1 spawns, making 5 at level 1, which gives 1 level-2
-        // spawn. The last level is never merged because the loop stops one short.
+        // level is visited, so a new upgrade can itself complete a triple. Upgrades that such a
+        // triple takes at once are not spawned. Example: 9 of level 0 and 2 of level 1 give 3
+        // level-1 upgrades, making 5 at level 1; its triple takes the 2 settled ones and 1
+        // upgrade, so 2 level-1 and 1 level-2 are spawned. The last level is never merged because
+        // the loop stops one short.
         for (int i = 0; i < countBoxs.Length - 1; i++)
         {
             int ci = i;
@@ -376,13 +378,16 @@ public class StageManager : MonoBehaviour
             int doCount = GameManager.returnInvideIndex(count, 3);
             int minusCount = doCount * 3;
 
+            // Settled characters of the next level, before the upgrades join them.
+            int settledNext = countBoxs[(ci + 1)];
             countBoxs[(ci + 1)] += doCount;
 
             //레벨 1부터 3도합 개수 뺴서 모자른 개수
             RemoveCharacterByLevel(((CharacterLevel)ci), minusCount);
 
             //업그레이드 된 캐릭터 생성
-            SpawnCharacterByLevel(((CharacterLevel)(ci + 1)), doCount);
+            int takenByNext = ci + 1 < countBoxs.Length - 1 ? Mathf.Max(0, countBoxs[(ci + 1)] / 3 * 3 - settledNext) : 0;
+            SpawnCharacterByLevel(((CharacterLevel)(ci + 1)), doCount - takenByNext);
         }
     }
     void RemoveCharacterByLevel(CharacterLevel levelIndex, int Count)

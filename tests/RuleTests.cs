@@ -28,7 +28,8 @@ public class RuleTests : GameTest
             Stage.SpawnPlayerObject(new Vector2(1 + i * 0.5f, 1), true, CharacterStats.NORMAL, i < 8 ? CharacterLevel.LV_1_WHITE : CharacterLevel.LV_2_YELLOW);
         Stage.CheckCharacterUpgrade();
         var spawns = Stage.CurrentSpawnedCharacterList.Where(c => c.myStats == CharacterStats.LEVELUP_SPAWN).Select(c => c.myChrLevel);
-        Assert.Equal(new[] { CharacterLevel.LV_2_YELLOW, CharacterLevel.LV_2_YELLOW, CharacterLevel.LV_2_YELLOW, CharacterLevel.LV_3_GREEN }, spawns.OrderBy(l => l));
+        // 9 of level 0 and 2 of level 1: the level-1 triple takes one of the three upgrades.
+        Assert.Equal(new[] { CharacterLevel.LV_2_YELLOW, CharacterLevel.LV_2_YELLOW, CharacterLevel.LV_3_GREEN }, spawns.OrderBy(l => l));
     }
 
     [Fact]

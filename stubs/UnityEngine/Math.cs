@@ -75,6 +75,7 @@ namespace UnityEngine
         public static float Abs(float f) => System.Math.Abs(f);
         public static float Min(float a, float b) => System.Math.Min(a, b);
         public static float Max(float a, float b) => System.Math.Max(a, b);
+        public static int Max(int a, int b) => System.Math.Max(a, b);
         public static float Clamp01(float f) => System.Math.Clamp(f, 0, 1);
         public static int RoundToInt(float f) => (int)System.Math.Round(f);
     }
