@@ -69,8 +69,8 @@ public class MinimapHead : MonoBehaviour
         LeftMeterBox.gameObject.SetActive(true);
     }
 
-    public void SetVisibleCount(bool tru) {
-        CurrentVisibleCountText.gameObject.SetActive(tru);
+    public void SetVisibleCount(bool isVisible) {
+        CurrentVisibleCountText.gameObject.SetActive(isVisible);
     }
 
     CheckPointFlag lastestSpawnedFlag;

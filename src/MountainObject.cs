@@ -16,12 +16,12 @@ public class MountainObject : MonoBehaviour
     {
         if (!StageManager.Inst.HasCharacter())
             return;
-        PlayerObject maxXpos = StageManager.Inst.GetCurrentFrontCharacter();
-        if (maxXpos == null)
+        PlayerObject front = StageManager.Inst.GetCurrentFrontCharacter();
+        if (front == null)
             return;
         // Scroll speed follows the lead character's horizontal velocity; the divisor 25 makes
         // furniture scroll faster than 30 for mountains, giving parallax.
-        Speed = maxXpos.myRig.velocity.x / (isFurniture ? 25 : 30);
+        Speed = front.myRig.velocity.x / (isFurniture ? 25 : 30);
         CheckDestroy();
     }
 

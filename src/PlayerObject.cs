@@ -213,9 +213,9 @@ public class PlayerObject : MonoBehaviour
                 Vector3 targetPos = GetTargetTransform();
                 // Runs right at 13 until within 0.3 units of the lead character, then returns to
                 // NORMAL.
-                bool tru = targetPos.x - myTransform.position.x > 0.3f;
+                bool isBehindTarget = targetPos.x - myTransform.position.x > 0.3f;
                 myBody.localPosition = Vector2.zero;
-                if (tru)
+                if (isBehindTarget)
                 { 
                     myRig.velocity = new Vector2(MaxSpeedOnReset, 0);
                 }

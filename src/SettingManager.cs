@@ -13,10 +13,10 @@ public class SettingManager : MonoBehaviour
     }
 
     // The pause button passes true, the pause panel's resume button false.
-    public void SetPausePanel(bool tru)
+    public void SetPausePanel(bool isOn)
     {
-        PausePanelIsOn = tru;
-        PausePanel.SetActive(tru);
-        Time.timeScale = tru ? 0 : 1;
+        PausePanelIsOn = isOn;
+        PausePanel.SetActive(isOn);
+        Time.timeScale = isOn ? 0 : 1;
     }
 }

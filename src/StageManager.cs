@@ -258,9 +258,9 @@ public class StageManager : MonoBehaviour
     }
 
     public bool CanShow;
-    public void CanShowEvents(bool tru)
+    public void CanShowEvents(bool canShow)
     {
-        CanShow = tru;
+        CanShow = canShow;
     }
     bool didBestScoreEvent;
     //홈 이동 이벤트
@@ -611,15 +611,15 @@ public class StageManager : MonoBehaviour
     //캐릭터 개수 반환하는 함수
     public int GetVisibleCharacterCount()
     {
-        int testCount = 0;
+        int visibleCount = 0;
 
         for (int i = 0; i < CurrentSpawnedCharacterList.Count; i++)
         {
             if (CurrentSpawnedCharacterList[i].isVisible())
-                testCount++;
+                visibleCount++;
         }
 
-        return testCount;
+        return visibleCount;
     }
 
     public void AddTypeCount(int typeIndex)

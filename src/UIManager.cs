@@ -46,8 +46,8 @@ public class UIManager : MonoBehaviour
         SoundManager.Instance.OnBestScoreEvent();
     }
 
-    public void SetBeforeFirstTouch(bool tru)
+    public void SetBeforeFirstTouch(bool isOn)
     {
-        BeforeFirstTouchObject.SetActive(tru);
+        BeforeFirstTouchObject.SetActive(isOn);
     }
 }
