@@ -53,7 +53,7 @@ public class MinimapHead : MonoBehaviour
         Vector3 viewpos = Camera.main.WorldToViewportPoint(TargetWorldPos);
         // Past the right viewport edge the meter box is pinned to the screen's right edge.
         isVisibleInScreen = viewpos.x < 1;
-        float posX = isVisibleInScreen ? GameManager.ScreenWidth * viewpos.x : GameManager.ScreenWidth * 1.0f;
+        float posX = isVisibleInScreen ? GameManager.ScreenWidth * viewpos.x : GameManager.ScreenWidth;
         float LeftDistanceM = NextCheckPointX - CurrentFront.myTransform.position.x;
         LeftMeterBox.anchoredPosition = new Vector2(posX, DefaultRectY);
         LeftMeterText.text = string.Format("{0}m", LeftDistanceM.ToString("N0"));

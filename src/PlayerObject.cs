@@ -122,8 +122,7 @@ public class PlayerObject : MonoBehaviour
 
     public void DoResetPosition(Vector2 startPos) {
         // Characters that are off screen at reset are despawned instead of running back.
-        bool isVisible = this.isVisible();
-        if (!isVisible) {
+        if (!isVisible()) {
             GameManager.SetDespawn(myTransform);
             return;
         }

@@ -169,7 +169,7 @@ public class StageManager : MonoBehaviour
         {
             // Each saved level is respawned once at the last front position, rebuilding the party
             // that was visible at game over.
-            SpawnPlayerObject((Vector2)lastBestPos, false, CharacterStats.RESPAWN, (CharacterLevel)recoveryIndexs[i]);
+            SpawnPlayerObject(lastBestPos, false, CharacterStats.RESPAWN, (CharacterLevel)recoveryIndexs[i]);
         }
     }
     void OnGameOver()
@@ -299,7 +299,7 @@ public class StageManager : MonoBehaviour
             SoundManager.Instance.OnLevelUp(index);
         }
 
-        PlayerObject pc = EZ_PoolManager.Spawn(CharacterPrefab, (Vector3)pos, Quaternion.identity).GetComponent<PlayerObject>();
+        PlayerObject pc = EZ_PoolManager.Spawn(CharacterPrefab, pos, Quaternion.identity).GetComponent<PlayerObject>();
 
         // The character is added before SetMyLevel and Init run, so any list work inside those
         // calls already sees it.
@@ -371,23 +371,21 @@ public class StageManager : MonoBehaviour
         // the loop stops one short.
         for (int i = 0; i < countBoxs.Length - 1; i++)
         {
-            int ci = i;
-
-            int count = countBoxs[ci];
+            int count = countBoxs[i];
 
             int doCount = GameManager.returnInvideIndex(count, 3);
             int minusCount = doCount * 3;
 
             // Settled characters of the next level, before the upgrades join them.
-            int settledNext = countBoxs[(ci + 1)];
-            countBoxs[(ci + 1)] += doCount;
+            int settledNext = countBoxs[i + 1];
+            countBoxs[i + 1] += doCount;
 
             //레벨 1부터 3도합 개수 뺴서 모자른 개수
-            RemoveCharacterByLevel(((CharacterLevel)ci), minusCount);
+            RemoveCharacterByLevel((CharacterLevel)i, minusCount);
 
             //업그레이드 된 캐릭터 생성
-            int takenByNext = ci + 1 < countBoxs.Length - 1 ? Mathf.Max(0, countBoxs[(ci + 1)] / 3 * 3 - settledNext) : 0;
-            SpawnCharacterByLevel(((CharacterLevel)(ci + 1)), doCount - takenByNext);
+            int takenByNext = i + 1 < countBoxs.Length - 1 ? Mathf.Max(0, countBoxs[i + 1] / 3 * 3 - settledNext) : 0;
+            SpawnCharacterByLevel((CharacterLevel)(i + 1), doCount - takenByNext);
         }
     }
     void RemoveCharacterByLevel(CharacterLevel levelIndex, int Count)
@@ -395,18 +393,16 @@ public class StageManager : MonoBehaviour
         if (Count.Equals(0))
             return;
 
-        int tempCount = Count;
-
         // Walks tempList backwards and despawns at most Count characters of the given level; if
         // fewer exist, it simply despawns all of them.
         for (int i = tempList.Count - 1; i >= 0; i--)
         {
-            if (tempCount.Equals(0))
+            if (Count.Equals(0))
                 return;
 
             if (tempList[i].myChrLevel.Equals(levelIndex))
             {
-                tempCount--;
+                Count--;
                 tempList[i].InitLevelUpDespawn();
             }
         }
@@ -417,12 +413,8 @@ public class StageManager : MonoBehaviour
         if (Count.Equals(0))
             return;
 
-        int sendIndex = (int)levelIndex;
-
-        int tempCount = Count;
-
         // Marks this level as reached so OnGameOver reports the matching character achievement.
-        CheckGetCharacters[sendIndex] = true;
+        CheckGetCharacters[(int)levelIndex] = true;
 
         // Set here so later non-start level-0 spawns skip the random spawn sound; only set to true
         // in this file.
@@ -431,9 +423,9 @@ public class StageManager : MonoBehaviour
         // Upgraded characters appear at the current checkpoint x, at height 2.
         Vector3 pos = new Vector3(minimapController.CurrentCheckPointX, 2, 0);
 
-        for (int i = 0; i < tempCount; i++)
+        for (int i = 0; i < Count; i++)
         {
-            SpawnPlayerObject((Vector2)pos, false, CharacterStats.LEVELUP_SPAWN, levelIndex);
+            SpawnPlayerObject(pos, false, CharacterStats.LEVELUP_SPAWN, levelIndex);
         }
     }
     public bool SoundOverlapCheck;
@@ -477,11 +469,9 @@ public class StageManager : MonoBehaviour
 
         bool isFirst = tempIndex.Equals(0);
 
-        Vector3 nextPos = Vector3.zero;
-
         // The first tile sits at x = -1; every later tile starts where the last tile in TracksList
         // ends, so TracksList must not be empty once tempIndex is past 0.
-        nextPos =  isFirst ? Vector3.left : TracksList[TracksList.Count - 1].GetEndPoint();
+        Vector3 nextPos = isFirst ? Vector3.left : TracksList[TracksList.Count - 1].GetEndPoint();
 
         BridgeHead newMiniBridge = EZ_PoolManager.Spawn(HeadObjects, nextPos, Quaternion.identity).GetComponent<BridgeHead>();
 
